@@ -323,10 +323,11 @@ namespace ScanCRNet
 
                 // CompImage takes img by ref and may rewrite it, and ToImage is handed img only
                 // afterwards. Keep this order.
-                CompImage(ref img, ref info);
+                ret = CompImage(ref img, ref info);
 
 
-                scannedImage = ImageControl.ToImage(img);
+                if (ret == Csd.CODE.OK)
+                    scannedImage = ImageControl.ToImage(img);
             }
             return ret;
 		}
