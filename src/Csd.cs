@@ -493,7 +493,7 @@ namespace ScanCRNet
 			int ret = Csd.ParGet(uiParam, param);
 			// On any nonzero return lpParam becomes string.Empty, never null. An empty string
 			// therefore does not tell failure from an empty value, so read ret.
-			lpParam = ret == 0 ? param.ToString() : string.Empty;
+			lpParam = ret == Csd.CODE.OK ? param.ToString() : string.Empty;
 			return ret;
 		}
 
@@ -887,9 +887,9 @@ namespace ScanCRNet
 
 	    public static int StartScan()
 	    {
-		    // new IntPtr() equals IntPtr.Zero, which fills the two reserved arguments that must be
-		    // NULL. The file name is passed as String.Empty.
-		    return StartScan(String.Empty, new IntPtr(), new IntPtr());
+		    // IntPtr.Zero fills the two reserved arguments that must be NULL. The file name is
+		    // passed as String.Empty.
+		    return StartScan(String.Empty, IntPtr.Zero, IntPtr.Zero);
 	    }
 
 		#region 定数
