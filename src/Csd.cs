@@ -209,10 +209,10 @@ namespace ScanCRNet
 		public static int Probe()
 		{
 			// Reading ProbeInitialize.Instance is kept for its side effect: the getter runs before
-			// the driver is called, so whatever set-up that type does happens first. The local is
-			// never read, but removing the line as dead code would drop that step. The same holds
-			// wherever this line appears below.
-			ProbeInitialize i = ProbeInitialize.Instance;
+			// the driver is called, so whatever set-up that type does happens first. Removing the
+			// line as dead code would drop that step. The same holds wherever this line appears
+			// below.
+			_ = ProbeInitialize.Instance;
 			return UnsafeNativeMethods.Probe();
 		}
 
@@ -224,7 +224,7 @@ namespace ScanCRNet
 		/// <returns>SCAN->CODE-?</returns>
 		public static int Probe(string driverName)
 		{
-			ProbeInitialize i = ProbeInitialize.Instance;
+			_ = ProbeInitialize.Instance;
 			return UnsafeNativeMethods.ProbeEx(driverName);
 		}
 
@@ -236,7 +236,7 @@ namespace ScanCRNet
 		/// <returns>SCAN->CODE-?</returns>
 		public static int Probe2(string paramstring, uint paramtype)
 		{
-			ProbeInitialize i = ProbeInitialize.Instance;
+			_ = ProbeInitialize.Instance;
 			return UnsafeNativeMethods.Probe2(paramstring, paramtype);
 		}
 
@@ -688,7 +688,7 @@ namespace ScanCRNet
 		/// <returns></returns>
 		public static int ParSet(int uiParam, int lpParam)
 		{
-			ProbeInitialize i = ProbeInitialize.Instance;
+			_ = ProbeInitialize.Instance;
 			return UnsafeNativeMethods.ParSet(uiParam, lpParam);
 		}
 
@@ -700,7 +700,7 @@ namespace ScanCRNet
 		/// <returns></returns>
 		public static int ParSet(int uiParam, bool lpParam)
 		{
-			ProbeInitialize i = ProbeInitialize.Instance;
+			_ = ProbeInitialize.Instance;
 			return UnsafeNativeMethods.ParSet(uiParam, lpParam);
 		}
 
@@ -712,7 +712,7 @@ namespace ScanCRNet
 		/// <returns></returns>
 		public static int ParSet(int uiParam, string lpParam)
 		{
-			ProbeInitialize i = ProbeInitialize.Instance;
+			_ = ProbeInitialize.Instance;
 			return UnsafeNativeMethods.ParSet(uiParam, lpParam);
 		}
 
@@ -771,7 +771,7 @@ namespace ScanCRNet
 		/// <returns></returns>
 		public static int ParSet(int uiParam, LPFNSCANCALLBACKEX lpParam)
 		{
-			ProbeInitialize i = ProbeInitialize.Instance;
+			_ = ProbeInitialize.Instance;
 			return UnsafeNativeMethods.ParSet(uiParam, lpParam);
 		}
 
@@ -805,7 +805,7 @@ namespace ScanCRNet
 		/// <returns></returns>
 		public static int ParSet(int uiParam, IntPtr lpParam)
 		{
-			ProbeInitialize i = ProbeInitialize.Instance;
+			_ = ProbeInitialize.Instance;
 			return UnsafeNativeMethods.ParSet(uiParam, lpParam);
 		}
 
@@ -870,7 +870,7 @@ namespace ScanCRNet
         /// <returns>SCAN->CODE-?</returns>
         public static int ProbeEx()
         {
-	        ProbeInitialize i = ProbeInitialize.Instance;
+	        _ = ProbeInitialize.Instance;
 	        return UnsafeNativeMethods.Probe();
         }
 
@@ -881,8 +881,7 @@ namespace ScanCRNet
         /// </summary>
         public static void TerminateEx()
         {
-	        ProbeInitialize i = ProbeInitialize.Instance;
-	        i.Terminate();
+	        ProbeInitialize.Instance.Terminate();
         }
 
 	    public static int StartScan()
