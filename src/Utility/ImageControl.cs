@@ -18,7 +18,7 @@ namespace ScanCRNet.Utility
 		public static Image ToImage(CEIIMAGEINFO img)
 		{
 			// The bytes are copied into managed memory, so the Image outlives the driver's buffer.
-			byte[] data = new byte[(int)img.tImageSize.ToUInt32()];
+			byte[] data = new byte[img.tImageSize.ToUInt32()];
 			Marshal.Copy(img.lpImage, data, 0, data.Length);
 			return Image.FromStream(new MemoryStream(data));
 		}
